@@ -68,18 +68,18 @@ namespace PLCrashReporter
 				throw new ArgumentNullException (selApplicationIdentifier);
 			if (applicationVersion == null)
 				throw new ArgumentNullException (selApplicationVersion);
-			IntPtr str_sApplicationIdentifier = NSString.CreateNative (applicationIdentifier);
-			IntPtr str_sApplicationVersion = NSString.CreateNative (applicationVersion);
+			IntPtr nsApplicationIdentifier = NSString.CreateNative (applicationIdentifier);
+			IntPtr nsApplicationVersion = NSString.CreateNative (applicationVersion);
  			IsDirectBinding = GetType ().Assembly == typeof (PLCrashReportApplicationInfo).Assembly;
 			if (IsDirectBinding) {
-				InitializeHandle (Messaging.IntPtr_objc_msgSend_IntPtr_IntPtr (this.Handle, Selector.GetHandle (selInitWithApplicationIdentifierApplicationVersion_), str_sApplicationIdentifier, str_sApplicationVersion), selInitWithApplicationIdentifierApplicationVersion_);
+				InitializeHandle (Messaging.IntPtr_objc_msgSend_IntPtr_IntPtr (this.Handle, Selector.GetHandle (selInitWithApplicationIdentifierApplicationVersion_), nsApplicationIdentifier, nsApplicationVersion), selInitWithApplicationIdentifierApplicationVersion_);
 			} else {
-				InitializeHandle (Messaging.IntPtr_objc_msgSendSuper_IntPtr_IntPtr (SuperHandle, Selector.GetHandle (selInitWithApplicationIdentifierApplicationVersion_), str_sApplicationIdentifier, str_sApplicationVersion), selInitWithApplicationIdentifierApplicationVersion_);
+				InitializeHandle (Messaging.IntPtr_objc_msgSendSuper_IntPtr_IntPtr (SuperHandle, Selector.GetHandle (selInitWithApplicationIdentifierApplicationVersion_), nsApplicationIdentifier, nsApplicationVersion), selInitWithApplicationIdentifierApplicationVersion_);
 			}
 			// The native strings are released only after the init message returns, so both stay
 			// valid for the whole call.
-			NSString.ReleaseNative (str_sApplicationIdentifier);
-			NSString.ReleaseNative (str_sApplicationVersion);
+			NSString.ReleaseNative (nsApplicationIdentifier);
+			NSString.ReleaseNative (nsApplicationVersion);
 		}
 
 		public override IntPtr ClassHandle {

@@ -45,18 +45,18 @@ namespace PLCrashReporter
 				throw new ArgumentNullException ("stackFrames");
 			if (registers == null)
 				throw new ArgumentNullException ("registers");
-			var nsarray = NSArray.FromNSObjects (stackFrames);
-			var nsarray1 = NSArray.FromNSObjects (registers);
+			var nsStackFrames = NSArray.FromNSObjects (stackFrames);
+			var nsRegisters = NSArray.FromNSObjects (registers);
 
 			IsDirectBinding = GetType ().Assembly == ApiDefinition.Messaging.this_assembly;
 			var selector = Selector.GetHandle ("initWithThreadNumber:stackFrames:crashed:registers:");
 			if (IsDirectBinding)
-				InitializeHandle (ApiDefinition.Messaging.IntPtr_objc_msgSend_int_IntPtr_bool_IntPtr (Handle, selector, threadNumber, nsarray.Handle, crashed, nsarray1.Handle), "initWithThreadNumber:stackFrames:crashed:registers:");
+				InitializeHandle (ApiDefinition.Messaging.IntPtr_objc_msgSend_int_IntPtr_bool_IntPtr (Handle, selector, threadNumber, nsStackFrames.Handle, crashed, nsRegisters.Handle), "initWithThreadNumber:stackFrames:crashed:registers:");
 			else
-				InitializeHandle (ApiDefinition.Messaging.IntPtr_objc_msgSendSuper_int_IntPtr_bool_IntPtr (SuperHandle, selector, threadNumber, nsarray.Handle, crashed, nsarray1.Handle), "initWithThreadNumber:stackFrames:crashed:registers:");
+				InitializeHandle (ApiDefinition.Messaging.IntPtr_objc_msgSendSuper_int_IntPtr_bool_IntPtr (SuperHandle, selector, threadNumber, nsStackFrames.Handle, crashed, nsRegisters.Handle), "initWithThreadNumber:stackFrames:crashed:registers:");
 
-			nsarray.Dispose ();
-			nsarray1.Dispose ();
+			nsStackFrames.Dispose ();
+			nsRegisters.Dispose ();
 		}
 
 		public override IntPtr ClassHandle {
@@ -159,18 +159,18 @@ namespace PLCrashReporter
 			if (reason == null)
 				throw new ArgumentNullException ("reason");
 
-			var nsstring = NSString.CreateNative (name);
-			var nsstring1 = NSString.CreateNative (reason);
+			var nsName = NSString.CreateNative (name);
+			var nsReason = NSString.CreateNative (reason);
 
 			IsDirectBinding = GetType ().Assembly == ApiDefinition.Messaging.this_assembly;
 			var selector = Selector.GetHandle ("initWithExceptionName:reason:");
 			if (IsDirectBinding)
-				InitializeHandle (ApiDefinition.Messaging.IntPtr_objc_msgSend_IntPtr_IntPtr (Handle, selector, nsstring, nsstring1), "initWithExceptionName:reason:");
+				InitializeHandle (ApiDefinition.Messaging.IntPtr_objc_msgSend_IntPtr_IntPtr (Handle, selector, nsName, nsReason), "initWithExceptionName:reason:");
 			else
-				InitializeHandle (ApiDefinition.Messaging.IntPtr_objc_msgSendSuper_IntPtr_IntPtr (SuperHandle, selector, nsstring, nsstring1), "initWithExceptionName:reason:");
+				InitializeHandle (ApiDefinition.Messaging.IntPtr_objc_msgSendSuper_IntPtr_IntPtr (SuperHandle, selector, nsName, nsReason), "initWithExceptionName:reason:");
 
-			NSString.ReleaseNative (nsstring);
-			NSString.ReleaseNative (nsstring1);
+			NSString.ReleaseNative (nsName);
+			NSString.ReleaseNative (nsReason);
 		}
 
 		// -(id _Nonnull)initWithExceptionName:(NSString * _Nonnull)name reason:(NSString * _Nonnull)reason stackFrames:(NSArray * _Nonnull)stackFrames;
@@ -184,20 +184,20 @@ namespace PLCrashReporter
 			if (stackFrames == null)
 				throw new ArgumentNullException ("stackFrames");
 			
-			var nsstring = NSString.CreateNative (name);
-			var nsstring1 = NSString.CreateNative (reason);
-			var nsarray = NSArray.FromNSObjects (stackFrames);
+			var nsName = NSString.CreateNative (name);
+			var nsReason = NSString.CreateNative (reason);
+			var nsStackFrames = NSArray.FromNSObjects (stackFrames);
 
 			IsDirectBinding = GetType ().Assembly == ApiDefinition.Messaging.this_assembly;
 			var selector = Selector.GetHandle ("initWithExceptionName:reason:stackFrames:");
 			if (IsDirectBinding)
-				InitializeHandle (ApiDefinition.Messaging.IntPtr_objc_msgSend_IntPtr_IntPtr_IntPtr (Handle, selector, nsstring, nsstring1, nsarray.Handle), "initWithExceptionName:reason:stackFrames:");
+				InitializeHandle (ApiDefinition.Messaging.IntPtr_objc_msgSend_IntPtr_IntPtr_IntPtr (Handle, selector, nsName, nsReason, nsStackFrames.Handle), "initWithExceptionName:reason:stackFrames:");
 			else
-				InitializeHandle (ApiDefinition.Messaging.IntPtr_objc_msgSendSuper_IntPtr_IntPtr_IntPtr (SuperHandle, selector, nsstring, nsstring1, nsarray.Handle), "initWithExceptionName:reason:stackFrames:");
+				InitializeHandle (ApiDefinition.Messaging.IntPtr_objc_msgSendSuper_IntPtr_IntPtr_IntPtr (SuperHandle, selector, nsName, nsReason, nsStackFrames.Handle), "initWithExceptionName:reason:stackFrames:");
 
-			NSString.ReleaseNative (nsstring);
-			NSString.ReleaseNative (nsstring1);
-			nsarray.Dispose ();
+			NSString.ReleaseNative (nsName);
+			NSString.ReleaseNative (nsReason);
+			nsStackFrames.Dispose ();
 		}
 
 		public override IntPtr ClassHandle {
@@ -285,16 +285,16 @@ namespace PLCrashReporter
 			if (processorInfo == null)
 				throw new ArgumentNullException ("processorInfo");
 
-			var nsstring = NSString.CreateNative (modelName);
+			var nsModelName = NSString.CreateNative (modelName);
 
 			IsDirectBinding = GetType ().Assembly == ApiDefinition.Messaging.this_assembly;
 			var selector = Selector.GetHandle ("initWithModelName:processorInfo:processorCount:logicalProcessorCount:");
 			if (IsDirectBinding)
-				InitializeHandle (ApiDefinition.Messaging.IntPtr_objc_msgSend_IntPtr_IntPtr_UInt32_UInt32 (Handle, selector, nsstring, processorInfo.Handle, processorCount, logicalProcessorCount), "initWithModelName:processorInfo:processorCount:logicalProcessorCount:");
+				InitializeHandle (ApiDefinition.Messaging.IntPtr_objc_msgSend_IntPtr_IntPtr_UInt32_UInt32 (Handle, selector, nsModelName, processorInfo.Handle, processorCount, logicalProcessorCount), "initWithModelName:processorInfo:processorCount:logicalProcessorCount:");
 			else
-				InitializeHandle (ApiDefinition.Messaging.IntPtr_objc_msgSendSuper_IntPtr_IntPtr_UInt32_UInt32 (SuperHandle, selector, nsstring, processorInfo.Handle, processorCount, logicalProcessorCount), "initWithModelName:processorInfo:processorCount:logicalProcessorCount:");
+				InitializeHandle (ApiDefinition.Messaging.IntPtr_objc_msgSendSuper_IntPtr_IntPtr_UInt32_UInt32 (SuperHandle, selector, nsModelName, processorInfo.Handle, processorCount, logicalProcessorCount), "initWithModelName:processorInfo:processorCount:logicalProcessorCount:");
 
-			NSString.ReleaseNative (nsstring);
+			NSString.ReleaseNative (nsModelName);
 		}
 
 		public override IntPtr ClassHandle {
@@ -387,16 +387,16 @@ namespace PLCrashReporter
 		{
 			if (codes == null)
 				throw new ArgumentNullException ("codes");
-			var nscodes = NSArray.FromNSObjects (codes);
+			var nsCodes = NSArray.FromNSObjects (codes);
 
 			IsDirectBinding = GetType ().Assembly == ApiDefinition.Messaging.this_assembly;
 			var selector = Selector.GetHandle ("initWithType:codes:");
 			if (IsDirectBinding)
-				InitializeHandle (ApiDefinition.Messaging.IntPtr_objc_msgSend_UInt64_IntPtr (Handle, selector, type, nscodes.Handle), "initWithType:codes:");
+				InitializeHandle (ApiDefinition.Messaging.IntPtr_objc_msgSend_UInt64_IntPtr (Handle, selector, type, nsCodes.Handle), "initWithType:codes:");
 			else
-				InitializeHandle (ApiDefinition.Messaging.IntPtr_objc_msgSendSuper_UInt64_IntPtr (SuperHandle, selector, type, nscodes.Handle), "initWithType:codes:");
+				InitializeHandle (ApiDefinition.Messaging.IntPtr_objc_msgSendSuper_UInt64_IntPtr (SuperHandle, selector, type, nsCodes.Handle), "initWithType:codes:");
 
-			nscodes.Dispose ();
+			nsCodes.Dispose ();
 		}
 
 		public override IntPtr ClassHandle {
