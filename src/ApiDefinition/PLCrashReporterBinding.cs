@@ -186,7 +186,7 @@ namespace PLCrashReporter
 		const string selSignalHandlerType = "signalHandlerType";
 		const string selSymbolicationStrategy = "symbolicationStrategy";
 
-		static object __mt_DefaultConfiguration_var_static;
+		static object defaultConfigurationRef;
 
 		static readonly IntPtr class_ptr = Class.GetHandle ("PLCrashReporterConfig");
 
@@ -236,10 +236,9 @@ namespace PLCrashReporter
 		public static PLCrashReporterConfig DefaultConfiguration {
 			[Export ("defaultConfiguration")]
 			get {
-				IntPtr configHandle = Messaging.IntPtr_objc_msgSend (class_ptr, Selector.GetHandle (selDefaultConfiguration));
-				PLCrashReporterConfig config = Runtime.GetNSObject<PLCrashReporterConfig> (configHandle);
+				PLCrashReporterConfig config = Runtime.GetNSObject<PLCrashReporterConfig> (Messaging.IntPtr_objc_msgSend (class_ptr, Selector.GetHandle (selDefaultConfiguration)));
 				if (!IsNewRefcountEnabled ())
-					__mt_DefaultConfiguration_var_static = config;
+					defaultConfigurationRef = config;
 				return config;
 			}
 		}
